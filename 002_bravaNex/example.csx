@@ -1,0 +1,12 @@
+var c = new bravaNex.Converter();
+c.Title = "Invoice";
+c.Author = "Me";
+c.AddKeywords("invoice");
+c.AddKeywords("2026");
+c.EmbeddedFiles = c.FileNames = "attachment.txt";
+c.MimeTypes = "text/plain";
+c.Conformance = (int)bravaNex.Conf.ZugferdAuto;
+c.ZUGFeRDInvoicePath = "invoice.xml";
+c.LogErrors = true;
+c.LogPath = "log";
+Console.WriteLine(c.Convert("invoice.pdf"));
